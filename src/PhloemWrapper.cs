@@ -857,6 +857,35 @@ namespace PhloemCommWrapper
             return pResult;
         }
 
+        /// <summary>
+        /// The inverse of UnicodeToUTF8: reads zero-terminated UTF-8 into a managed string. A null
+        /// pointer gives an empty string.
+        /// </summary>
+        private unsafe string UTF8ToUnicode(sbyte* str)
+        {
+            if (str == null)
+            {
+                return "";
+            }
+            int length = 0;
+            while (str[length] != 0)
+            {
+                length++;
+            }
+            return Encoding.UTF8.GetString((byte*)str, length);
+        }
+
+        /// <summary>
+        /// Fills days with the whole days since 1 January 1980 and ticks with the milliseconds
+        /// since midnight; source is left as it is.
+        /// </summary>
+        private void ConvertDateToTicks(DRIVE_TIME_STRUCT driveTime)
+        {
+            DateTime date = new DateTime(driveTime.year, driveTime.month, driveTime.day);
+            driveTime.days = (ushort)(date - new DateTime(1980, 1, 1)).Days;
+            driveTime.ticks = (uint)(((driveTime.hour * 60 + driveTime.minute) * 60 + driveTime.second) * 1000 + driveTime.millsecond);
+        }
+
         public unsafe string Param_GetValueName(int iChannel, int iDrive, int iGroup, int iParam, uint itemValue)
         {
             return UTF8ToUnicode(Module1._Param_GetValueName(iChannel, iDrive, iGroup, iParam, itemValue));
@@ -1548,6 +1577,11 @@ namespace PhloemCommWrapper
                 return;
             }
             this.FinalizeNativeResources();
+        }
+
+        ~PhloemWrapper()
+        {
+            this.Dispose(false);
         }
 
         public void Dispose()

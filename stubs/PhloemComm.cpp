@@ -1,0 +1,337 @@
+// Stand-in for the native PhloemComm library, not the real one: it simulates channels and drives from the
+// plain text drive file named by PHLOEM_STUB_CONFIG. Its contract is shared/stand-in.md.
+#include <cstdint>
+#include <cstdlib>
+#include <fstream>
+#include <map>
+#include <sstream>
+#include <string>
+#include <vector>
+using namespace std;
+#define EX extern "C"
+
+typedef map<string, string> Rec;
+typedef map<uint32_t, string> Names;
+
+static string trim(const string& s)
+{
+    size_t b = s.find_first_not_of(" \t\r"), e = s.find_last_not_of(" \t\r");
+    return b == string::npos ? "" : s.substr(b, e - b + 1);
+}
+
+static long long num(const string& s)
+{
+    return s.size() > 1 && s[0] == '0' && (s[1] == 'x' || s[1] == 'X') ? (long long)strtoull(s.c_str(), 0, 16) : strtoll(s.c_str(), 0, 10);
+}
+
+static long long num(const Rec& r, const char* k)
+{
+    auto it = r.find(k);
+    return it == r.end() ? 0 : num(it->second);
+}
+
+static const char* S(const Rec& r, const char* k)
+{
+    auto it = r.find(k);
+    return it == r.end() ? nullptr : it->second.c_str();
+}
+
+static const char* S(const Names& m, uint32_t k)
+{
+    auto it = m.find(k);
+    return it == m.end() ? nullptr : it->second.c_str();
+}
+
+// "v:text;v:text"
+static Names names(const string& s)
+{
+    Names m;
+    stringstream ss(s);
+    string item;
+    while (getline(ss, item, ';'))
+    {
+        size_t e = item.find(':');
+        if (e != string::npos) m[(uint32_t)num(trim(item.substr(0, e)))] = item.substr(e + 1);
+    }
+    return m;
+}
+
+struct Param
+{
+    Rec r;
+    Names names, bits;
+    vector<uint32_t> list;
+    uint32_t value = 0, cache = 0;
+    bool listRead = false;
+    int rd = 0, wr = 0, itf = 0;
+};
+
+struct Group
+{
+    Rec r;
+    vector<Param> ps;
+    bool browsed = false;
+};
+
+struct Drive
+{
+    Rec r;
+    vector<Group> gs;
+    vector<Rec> users;
+    bool browsed = false;
+    int level = 0, timeout = 0;
+    uint32_t days = 0, ticks = 0;
+};
+
+struct Channel
+{
+    Rec r;
+    vector<Drive> ds;
+    bool open = false, browsed = false;
+};
+
+static vector<Channel> chans;
+
+// Rebuilds all state from the drive file; one record a line, "kind|key=value|...".
+static void load()
+{
+    chans.clear();
+    const char* file = getenv("PHLOEM_STUB_CONFIG");
+    if (!file) return;
+    ifstream in(file);
+    string line;
+    Drive* dr = nullptr;
+    Group* gr = nullptr;
+    while (getline(in, line))
+    {
+        line = trim(line);
+        if (line.empty() || line[0] == '#') continue;
+        stringstream ss(line);
+        string kind, field;
+        getline(ss, kind, '|');
+        kind = trim(kind);
+        Rec r;
+        while (getline(ss, field, '|'))
+        {
+            size_t e = field.find('=');
+            if (e != string::npos) r[trim(field.substr(0, e))] = trim(field.substr(e + 1));
+        }
+        if (kind == "channel")
+        {
+            chans.push_back(Channel{r});
+            dr = nullptr;
+            gr = nullptr;
+        }
+        else if (chans.empty()) continue;
+        else if (kind == "drive")
+        {
+            chans.back().ds.push_back(Drive{r});
+            dr = &chans.back().ds.back();
+            dr->timeout = (int)num(r, "timeout");
+            gr = nullptr;
+        }
+        else if (!dr) continue;
+        else if (kind == "group")
+        {
+            dr->gs.push_back(Group{r});
+            gr = &dr->gs.back();
+        }
+        else if (kind == "param" && gr)
+        {
+            Param p{r, names(r["names"]), names(r["bitnames"])};
+            stringstream ls(r["list"]);
+            string v;
+            while (getline(ls, v, ',')) p.list.push_back((uint32_t)num(trim(v)));
+            p.value = (uint32_t)num(r, "value");
+            gr->ps.push_back(p);
+        }
+        else if (kind == "user") dr->users.push_back(r);
+    }
+}
+
+static Channel* C(int c)
+{
+    return c >= 0 && c < (int)chans.size() ? &chans[c] : nullptr;
+}
+
+static Drive* D(int c, int d)
+{
+    Channel* ch = C(c);
+    return ch && ch->open && ch->browsed && d >= 0 && d < (int)ch->ds.size() ? &ch->ds[d] : nullptr;
+}
+
+static Group* G(int c, int d, int g)
+{
+    Drive* dr = D(c, d);
+    return dr && dr->browsed && g >= 0 && g < (int)dr->gs.size() ? &dr->gs[g] : nullptr;
+}
+
+static Param* P(int c, int d, int g, int i)
+{
+    Group* gr = G(c, d, g);
+    return gr && gr->browsed && i >= 0 && i < (int)gr->ps.size() ? &gr->ps[i] : nullptr;
+}
+
+// The parameter with user-visible group and index numbers, browsed or not.
+static Param* lookup(Drive* dr, long long g, long long i)
+{
+    for (Group& gr : dr->gs)
+        for (Param& p : gr.ps)
+            if (num(gr.r, "index") == g && num(p.r, "index") == i) return &p;
+    return nullptr;
+}
+
+#define CH(f) Channel* ch = C(c); if (!ch) return f;
+#define DR(f) Drive* dr = D(c, d); if (!dr) return f;
+#define GR(f) Group* gr = G(c, d, g); if (!gr) return f;
+#define PR(f) Drive* dr = D(c, d); Param* p = P(c, d, g, i); if (!p) return f;
+#define ABOVE(p) (num((p)->r, "level") > dr->level)
+
+// Channels
+EX int _BrowseChannels() { load(); return 0; }
+EX int _Refresh() { load(); return 0; }
+EX void _DestroyChannels() { chans.clear(); }
+EX int _GetNumberOfChannels() { return (int)chans.size(); }
+EX uint32_t _Channel_GetPortType(int c) { CH(0) return (uint32_t)num(ch->r, "type"); }
+EX const char* _Channel_GetPortTypeName(int c) { CH(nullptr) return S(ch->r, "typename"); }
+EX const char* _Channel_GetPortAddress(int c) { CH(nullptr) return S(ch->r, "address"); }
+EX const char* _Channel_GetName(int c) { CH(nullptr) return S(ch->r, "name"); }
+EX bool _Channel_IsDynamic(int c) { CH(false) return num(ch->r, "dynamic") != 0; }
+EX int _InitCommunication(int c) { CH(-1) ch->open = true; return 0; }
+EX int _CloseCommunication(int c) { CH(-1) ch->open = false; return 0; }
+
+// Drives
+EX int _Channel_BrowseDrives(int c) { CH(-1) if (!ch->open) return -1; ch->browsed = true; return 0; }
+EX int _Channel_DestroyDriveList(int c) { CH(-1) if (!ch->open) return -1; ch->browsed = false; return 0; }
+EX int _Channel_GetNumberOfDrives(int c) { CH(0) return ch->open && ch->browsed ? (int)ch->ds.size() : 0; }
+EX const char* _Drive_GetName(int c, int d) { DR(nullptr) return S(dr->r, "name"); }
+
+// Parameter browsing
+EX int _Drive_BrowseGroups(int c, int d) { DR(-1) dr->browsed = true; return 0; }
+EX int _Drive_DestroyGroupList(int c, int d)
+{
+    DR(-1)
+    dr->browsed = false;
+    for (Group& gr : dr->gs) gr.browsed = false;
+    return 0;
+}
+EX int _Drive_GetNumberOfGroups(int c, int d) { DR(0) return dr->browsed ? (int)dr->gs.size() : 0; }
+EX int _Group_BrowseParameters(int c, int d, int g) { GR(-1) gr->browsed = true; return 0; }
+EX int _Group_DestroyParamList(int c, int d, int g) { GR(-1) gr->browsed = false; return 0; }
+EX int _Group_GetNumberOfParams(int c, int d, int g) { GR(0) return gr->browsed ? (int)gr->ps.size() : 0; }
+EX int _Group_GetIndex(int c, int d, int g) { GR(0) return (int)num(gr->r, "index"); }
+EX const char* _Group_GetName(int c, int d, int g) { GR(nullptr) return S(gr->r, "name"); }
+EX uint16_t _Group_GetStatusWord(int c, int d, int g) { GR(0) return (uint16_t)num(gr->r, "status"); }
+EX int _Group_Exists(int c, int d, int gi)
+{
+    DR(-1)
+    for (Group& gr : dr->gs)
+        if (num(gr.r, "index") == gi) return 1;
+    return 0;
+}
+EX int _Param_Exists(int c, int d, int gi, int pi) { DR(-1) return lookup(dr, gi, pi) ? 1 : 0; }
+
+#define PGET(T, N, key) EX T _Param_Get##N(int c, int d, int g, int i) { Param* p = P(c, d, g, i); return p ? (T)num(p->r, key) : 0; }
+PGET(int, Index, "index")
+PGET(uint16_t, StatusWord, "status")
+PGET(uint32_t, Minimum, "min")
+PGET(uint32_t, Maximum, "max")
+PGET(uint32_t, DefaultValue, "default")
+PGET(uint16_t, Datainfo, "datainfo")
+PGET(uint8_t, DisplayFormat, "format")
+PGET(uint8_t, UnitID, "unitid")
+PGET(uint32_t, DataType, "datatype")
+PGET(int, EDSDataType, "edstype")
+EX const char* _Param_GetName(int c, int d, int g, int i) { PR(nullptr) return S(p->r, "name"); }
+EX const char* _Param_GetUnitName(int c, int d, int g, int i) { PR(nullptr) return S(p->r, "unit"); }
+EX int _Param_ReadDiscreteList(int c, int d, int g, int i) { PR(-1) p->listRead = true; return 0; }
+EX int _Param_GetLengthOfDiscreteList(int c, int d, int g, int i) { PR(0) return p->listRead ? (int)p->list.size() : 0; }
+EX uint32_t _Param_GetDiscreteListItem(int c, int d, int g, int i, int k)
+{
+    PR(0)
+    return p->listRead && k >= 0 && k < (int)p->list.size() ? p->list[k] : 0;
+}
+EX uint32_t _Param_GetNumberOfValueNames(int c, int d, int g, int i) { PR(0) return (uint32_t)p->names.size(); }
+EX const char* _Param_GetValueName(int c, int d, int g, int i, uint32_t v) { PR(nullptr) return S(p->names, v); }
+EX const char* _Param_GetBitPointerValueName(int c, int d, int g, int i, uint32_t v) { PR(nullptr) return S(p->bits, v); }
+
+// Levels
+EX int _Login(int c, int d, const char* user, const char* password)
+{
+    DR(-1)
+    for (Rec& u : dr->users)
+        if (user && password && u["name"] == user && u["password"] == password)
+        {
+            dr->level = (int)num(u, "level");
+            return 0;
+        }
+    return 1;
+}
+EX int _Logout(int c, int d) { DR(-1) dr->level = 0; return 0; }
+
+// Parameter values
+static int readValue(Drive* dr, Param* p)
+{
+    if (ABOVE(p)) return p->rd = 1;
+    p->cache = p->value;
+    return p->rd = 0;
+}
+EX int _Param_ReadValue(int c, int d, int g, int i) { PR(-1) return readValue(dr, p); }
+EX int _Param_ReadValueOfType(int c, int d, int g, int i, uint16_t type)
+{
+    PR(-1)
+    return type != num(p->r, "datatype") ? (p->rd = 1) : readValue(dr, p);
+}
+EX uint32_t _Param_GetValue(int c, int d, int g, int i) { PR(0) return p->cache; }
+EX int _Param_WriteValue(int c, int d, int g, int i, uint32_t v)
+{
+    PR(-1)
+    if (ABOVE(p) || v < (uint32_t)num(p->r, "min") || v > (uint32_t)num(p->r, "max")) return p->wr = 1;
+    p->value = p->cache = v;
+    return p->wr = 0;
+}
+EX int _Param_RestoreParamDefault(int c, int d, int g, int i)
+{
+    PR(-1)
+    if (ABOVE(p)) return 1;
+    p->value = (uint32_t)num(p->r, "default");
+    return 0;
+}
+EX int _Param_ReadInterfaces(int c, int d, int g, int i, uint8_t mask) { PR(-1) return p->itf = ABOVE(p) ? 1 : 0; }
+EX int _Group_ReadParameterInterfaces(int c, int d, int g, uint8_t mask)
+{
+    GR(-1)
+    Drive* dr = D(c, d);
+    int result = 0;
+    for (Param& p : gr->ps) result |= p.itf = ABOVE(&p) ? 1 : 0;
+    return result;
+}
+EX uint32_t _Param_GetReadingStatus(int c, int d, int g, int i) { PR(0) return (uint32_t)p->rd; }
+EX uint32_t _Param_GetWritingStatus(int c, int d, int g, int i) { PR(0) return (uint32_t)p->wr; }
+EX bool _Param_ValueReadingFailed(int c, int d, int g, int i) { PR(false) return p->rd != 0; }
+EX bool _Param_ValueWritingFailed(int c, int d, int g, int i) { PR(false) return p->wr != 0; }
+EX bool _Param_InterfaceReadingFailed(int c, int d, int g, int i) { PR(false) return p->itf != 0; }
+EX int _ReadParamValues(int c, int d, int n, uint16_t* groupIndexes, uint32_t* values)
+{
+    DR(-1)
+    int result = 0;
+    for (int k = 0; k < n; k++)
+    {
+        Param* p = lookup(dr, groupIndexes[k] >> 8, groupIndexes[k] & 255);
+        if (p) values[k] = p->value;
+        else result = 1;
+    }
+    return result;
+}
+
+// Clock and timeout
+EX int _SetTime(int c, int d, uint16_t days, uint32_t ticks)
+{
+    DR(-1)
+    if (ticks >= 86400000U) return 1;
+    dr->days = days;
+    dr->ticks = ticks;
+    return 0;
+}
+EX int _SetTimeout(int c, int d, int t) { DR(-1) if (t < 0) return 1; dr->timeout = t; return 0; }
+EX int _GetTimeout(int c, int d) { DR(0) return dr->timeout; }
