@@ -3,7 +3,9 @@
 #include <cstdint>
 #include <cstdlib>
 #include <fstream>
+#include <cstring>
 #include <map>
+#include <set>
 #include <sstream>
 #include <string>
 #include <vector>
@@ -12,6 +14,7 @@ using namespace std;
 
 typedef map<string, string> Rec;
 typedef map<uint32_t, string> Names;
+typedef vector<pair<uint32_t, uint32_t>> Items;
 
 static string trim(const string& s)
 {
@@ -77,10 +80,13 @@ struct Drive
 {
     Rec r;
     vector<Group> gs;
-    vector<Rec> users;
-    bool browsed = false;
+    vector<Rec> users, active, infos, infoCache;
+    bool browsed = false, inhibit = false;
     int level = 0, timeout = 0;
-    uint32_t days = 0, ticks = 0;
+    uint32_t days = 0, ticks = 0, cmd = 0, ref = 0, words[2] = {}, actual = 0;
+    vector<uint32_t> history, commands;
+    Items basic, aux;
+    set<uint32_t> dcp;
 };
 
 struct Channel
@@ -146,6 +152,12 @@ static void load()
             gr->ps.push_back(p);
         }
         else if (kind == "user") dr->users.push_back(r);
+        else if (kind == "active") dr->active.push_back(r);
+        else if (kind == "info")
+        {
+            r.insert({"available", "1"});
+            dr->infos.push_back(r);
+        }
     }
 }
 
@@ -335,3 +347,177 @@ EX int _SetTime(int c, int d, uint16_t days, uint32_t ticks)
 }
 EX int _SetTimeout(int c, int d, int t) { DR(-1) if (t < 0) return 1; dr->timeout = t; return 0; }
 EX int _GetTimeout(int c, int d) { DR(0) return dr->timeout; }
+
+// Drive control
+static bool active(Drive* dr, int type)
+{
+    for (Rec& a : dr->active)
+        if (num(a, "type") == type) return true;
+    return false;
+}
+
+// Live status word 0, or the heartbeat word 1.
+static uint32_t word(Drive* dr, uint32_t type)
+{
+    bool fault = active(dr, 0), warning = active(dr, 1);
+    if (type == 1) return fault | warning << 1 | active(dr, 2) << 2;
+    if (type != 0) return 0;
+    uint32_t c = dr->cmd;
+    bool ready = !fault && !dr->inhibit, forRef = ready && (c >> 9 & 1), modulating = forRef && (c & 1);
+    return 1 | ready << 1 | forRef << 2 | modulating << 3 | dr->inhibit << 6 | warning << 7 | fault << 9 | (c & 1) << 20 |
+           (c >> 30 & 1) << 29 | (c >> 31 & 1) << 30;
+}
+
+// Removes the active items of that type (with that code unless any); true when there was one.
+static bool removeActive(Drive* dr, int type, bool any, uint32_t code)
+{
+    bool removed = false;
+    for (size_t k = dr->active.size(); k-- > 0;)
+        if (num(dr->active[k], "type") == type && (any || num(dr->active[k], "code") == code))
+        {
+            dr->active.erase(dr->active.begin() + k);
+            removed = true;
+        }
+    return removed;
+}
+
+EX int _WriteCommandReference(int c, int d, uint32_t command, uint32_t reference)
+{
+    DR(-1)
+    dr->cmd = command;
+    dr->ref = reference;
+    if (command >> 7 & 1) removeActive(dr, 0, true, 0);
+    return 0;
+}
+EX int _WriteReference(int c, int d, uint32_t reference) { DR(-1) dr->ref = reference; return 0; }
+EX int _ReadStatusAndReference(int c, int d)
+{
+    DR(-1)
+    dr->words[0] = word(dr, 0);
+    dr->words[1] = word(dr, 1);
+    dr->actual = (dr->words[0] >> 3 & 1) && (dr->words[0] >> 30 & 1) ? dr->ref : 0;
+    return 0;
+}
+EX uint32_t _GetCmdRefStatus(int c, int d, int i) { DR(0) return i == 0 || i == 1 ? dr->words[i] : 0; }
+EX uint32_t _GetCmdRefActualReference(int c, int d) { DR(0) return dr->actual; }
+EX uint32_t _GetCmdRefActualReferenceMin(int c, int d) { DR(0) return (uint32_t)num(dr->r, "refmin"); }
+EX uint32_t _GetCmdRefActualReferenceMax(int c, int d) { DR(0) return (uint32_t)num(dr->r, "refmax"); }
+EX uint16_t _GetCmdRefActualReferenceScale(int c, int d) { DR(0) return (uint16_t)num(dr->r, "refscale"); }
+EX uint16_t _GetCmdRefActualReferenceUnit(int c, int d) { DR(0) return (uint16_t)num(dr->r, "refunit"); }
+EX uint32_t _ReadAuxStatusWord(int c, int d, uint32_t type) { DR(0) return word(dr, type); }
+EX uint32_t _WriteCommand(int c, int d, uint32_t command) { DR((uint32_t)-1) dr->history.push_back(command); return 0; }
+EX int _ReadCommand(int c, int d, int n)
+{
+    DR(-1)
+    dr->commands.assign(dr->history.rbegin(), dr->history.rbegin() + min<size_t>(max(n, 0), dr->history.size()));
+    return 0;
+}
+EX uint32_t _GetCommand(int c, int d, int i) { DR(0) return i >= 0 && i < (int)dr->commands.size() ? dr->commands[i] : 0; }
+EX int _RequestStartInhibit(int c, int d) { DR(-1) dr->inhibit = true; return 0; }
+EX int _ReleaseStartInhibit(int c, int d) { DR(-1) dr->inhibit = false; return 0; }
+EX int _Reboot(int c, int d, uint16_t command)
+{
+    DR(-1)
+    dr->cmd = dr->ref = dr->actual = dr->words[0] = dr->words[1] = 0;
+    dr->inhibit = false;
+    dr->commands.clear();
+    return 0;
+}
+EX int _ClearNotificationMessage(int c, int d, uint32_t code)
+{
+    DR(-1)
+    return removeActive(dr, 2, false, code) ? 0 : 1;
+}
+
+// Device information
+static vector<uint8_t> hexBytes(const string& s)
+{
+    vector<uint8_t> out;
+    string digits;
+    for (char ch : s)
+        if (isxdigit((unsigned char)ch)) digits += ch;
+    for (size_t k = 0; k + 1 < digits.size(); k += 2) out.push_back((uint8_t)strtoul(digits.substr(k, 2).c_str(), 0, 16));
+    return out;
+}
+
+EX int _ReadDeviceInfo(int c, int d, int n, uint16_t* ids)
+{
+    DR(-1)
+    if (n < 1) return 1;
+    dr->infoCache.clear();
+    for (int k = 0; k < n; k++)
+    {
+        Rec entry{{"enum", to_string(ids[k])}};
+        for (Rec& info : dr->infos)
+            if (num(info, "enum") == ids[k]) entry = info;
+        dr->infoCache.push_back(entry);
+    }
+    return 0;
+}
+EX int _GetNumberOfDeviceInfoStructures(int c, int d) { DR(0) return (int)dr->infoCache.size(); }
+EX int _GetDeviceInfo(int c, int d, int i, uint8_t* block)
+{
+    DR(-1)
+    if (i < 0 || i >= (int)dr->infoCache.size()) return -1;
+    Rec& info = dr->infoCache[i];
+    vector<uint8_t> data = hexBytes(info["data"]);
+    uint16_t version = (uint16_t)num(info, "version"), number = (uint16_t)num(info, "enum");
+    uint32_t length = (uint32_t)data.size();
+    memset(block, 0, 200);
+    memcpy(block + 4, &version, 2);
+    memcpy(block + 6, &number, 2);
+    block[8] = (uint8_t)num(info, "available");
+    block[9] = (uint8_t)num(info, "type");
+    memcpy(block + 12, &length, 4);
+    memcpy(block + 16, data.data(), min<size_t>(length, 184));
+    return 0;
+}
+EX int _WriteDeviceInfo(int c, int d, uint16_t number, int length, uint8_t* data)
+{
+    DR(-1)
+    string hex;
+    char two[3];
+    for (int k = 0; k < length; k++) hex += (snprintf(two, 3, "%02X", data[k]), two);
+    for (Rec& info : dr->infos)
+        if (num(info, "enum") == number) return info["data"] = hex, 0;
+    dr->infos.push_back(Rec{{"enum", to_string(number)}, {"available", "1"}, {"data", hex}});
+    return 0;
+}
+EX uint32_t _GetAdaptiveProgramEngineInterfaceVersion(int c, int d) { DR(0) return (uint32_t)num(dr->r, "apversion"); }
+
+// Connections
+EX int _RequestConnection(int c, int d, uint32_t id, uint32_t version) { DR(-1) return version <= (uint32_t)num(dr->r, "connversion") ? 0 : 1; }
+EX int _DCP_ChannelOpen(int c, int d, bool open, uint32_t profile)
+{
+    DR(-1)
+    if (open) return dr->dcp.insert(profile), 0;
+    return dr->dcp.erase(profile) ? 0 : 1;
+}
+EX int _SendAuthenticationDataProcessCommand(int c, int d, uint16_t command) { DR(-1) return dr->level > 0 ? 0 : 1; }
+
+// Active faults
+EX int _ReadFaultsAndWarnings(int c, int d, int type)
+{
+    DR(-1)
+    dr->basic.clear();
+    dr->aux.clear();
+    for (Rec& a : dr->active)
+    {
+        if (num(a, "type") != type) continue;
+        dr->basic.push_back({(uint32_t)num(a, "code"), (uint32_t)num(a, "text")});
+        if (num(a, "aux")) dr->aux.push_back({(uint32_t)num(a, "aux"), (uint32_t)num(a, "auxtext")});
+    }
+    return 0;
+}
+
+static uint32_t item(const Items& items, int i, bool second)
+{
+    return i < 0 || i >= (int)items.size() ? 0 : second ? items[i].second : items[i].first;
+}
+
+EX int _GetNumberOfBasicFaultItems(int c, int d) { DR(0) return (int)dr->basic.size(); }
+EX uint32_t _GetBasicFaultCode(int c, int d, int i) { DR(0) return item(dr->basic, i, false); }
+EX uint32_t _GetBasicFaultCodeTextID(int c, int d, int i) { DR(0) return item(dr->basic, i, true); }
+EX int _GetNumberOfAuxFaultItems(int c, int d) { DR(0) return (int)dr->aux.size(); }
+EX uint32_t _GetAuxFaultCode(int c, int d, int i) { DR(0) return item(dr->aux, i, false); }
+EX uint32_t _GetAuxFaultCodeTextID(int c, int d, int i) { DR(0) return item(dr->aux, i, true); }
