@@ -1,5 +1,6 @@
 // Stand-in for the native PhloemComm library, not the real one: it simulates channels and drives from the
 // plain text drive file named by PHLOEM_STUB_CONFIG. Its contract is shared/stand-in.md.
+#include <cctype>
 #include <cstdint>
 #include <cstdlib>
 #include <fstream>
@@ -59,6 +60,17 @@ static Names names(const string& s)
     return m;
 }
 
+// Hex digit pairs to bytes; other characters are skipped.
+static vector<uint8_t> hexBytes(const string& s)
+{
+    vector<uint8_t> out;
+    string digits;
+    for (char ch : s)
+        if (isxdigit((unsigned char)ch)) digits += ch;
+    for (size_t k = 0; k + 1 < digits.size(); k += 2) out.push_back((uint8_t)strtoul(digits.substr(k, 2).c_str(), 0, 16));
+    return out;
+}
+
 struct Param
 {
     Rec r;
@@ -76,6 +88,14 @@ struct Group
     bool browsed = false;
 };
 
+// The fault logger (number -1) or an event logger: items and records from the file, and what was read.
+struct Logger
+{
+    vector<pair<uint32_t, string>> items, itemsRead;
+    vector<uint32_t> log;
+    uint32_t number = 0, latest = 0, dataItems = 0;
+};
+
 struct Drive
 {
     Rec r;
@@ -87,6 +107,12 @@ struct Drive
     vector<uint32_t> history, commands;
     Items basic, aux;
     set<uint32_t> dcp;
+    map<int, Logger> loggers;
+    vector<uint8_t> safetyPassword;
+    bool safety = false, pending = false;
+    set<uint16_t> dataLoggers, functions;
+    string pendingName;
+    set<string> partitions;
 };
 
 struct Channel
@@ -134,6 +160,8 @@ static void load()
             chans.back().ds.push_back(Drive{r});
             dr = &chans.back().ds.back();
             dr->timeout = (int)num(r, "timeout");
+            dr->safetyPassword = hexBytes(r["safetypassword"]);
+            dr->safetyPassword.resize(8);
             gr = nullptr;
         }
         else if (!dr) continue;
@@ -152,6 +180,10 @@ static void load()
             gr->ps.push_back(p);
         }
         else if (kind == "user") dr->users.push_back(r);
+        else if (kind == "faultitem" || kind == "eventitem")
+            dr->loggers[kind[0] == 'f' ? -1 : (int)num(r, "logger")].items.push_back({(uint32_t)num(r, "id"), r["name"]});
+        else if (kind == "faultlog" || kind == "eventlog")
+            dr->loggers[kind[0] == 'f' ? -1 : (int)num(r, "logger")].log.push_back((uint32_t)num(r, "code"));
         else if (kind == "active") dr->active.push_back(r);
         else if (kind == "info")
         {
@@ -430,16 +462,6 @@ EX int _ClearNotificationMessage(int c, int d, uint32_t code)
 }
 
 // Device information
-static vector<uint8_t> hexBytes(const string& s)
-{
-    vector<uint8_t> out;
-    string digits;
-    for (char ch : s)
-        if (isxdigit((unsigned char)ch)) digits += ch;
-    for (size_t k = 0; k + 1 < digits.size(); k += 2) out.push_back((uint8_t)strtoul(digits.substr(k, 2).c_str(), 0, 16));
-    return out;
-}
-
 EX int _ReadDeviceInfo(int c, int d, int n, uint16_t* ids)
 {
     DR(-1)
@@ -521,3 +543,145 @@ EX uint32_t _GetBasicFaultCodeTextID(int c, int d, int i) { DR(0) return item(dr
 EX int _GetNumberOfAuxFaultItems(int c, int d) { DR(0) return (int)dr->aux.size(); }
 EX uint32_t _GetAuxFaultCode(int c, int d, int i) { DR(0) return item(dr->aux, i, false); }
 EX uint32_t _GetAuxFaultCodeTextID(int c, int d, int i) { DR(0) return item(dr->aux, i, true); }
+
+// Fault logger and event loggers
+static Logger* L(Drive* dr, int logger)
+{
+    auto it = dr->loggers.find(logger);
+    return it == dr->loggers.end() ? nullptr : &it->second;
+}
+
+static int readNumber(Logger* l)
+{
+    if (!l) return -1;
+    l->number = (uint32_t)l->log.size();
+    l->latest = l->number - 1;
+    return 0;
+}
+
+static int readItems(Logger* l)
+{
+    if (!l) return -1;
+    l->itemsRead = l->items;
+    return 0;
+}
+
+// Reads the records from latest - offset back, at most size of them, with one or every item each.
+static int readData(Logger* l, uint16_t latest, uint16_t offset, int16_t size, bool full)
+{
+    if (!l) return -1;
+    if ((int)latest > (int)l->log.size() - 1 || size < 0) return 1;
+    int records = min<int>(size, max(0, latest - offset + 1));
+    l->dataItems = (uint32_t)(records * (full ? l->items.size() : 1));
+    return 0;
+}
+
+static const char* itemName(Logger* l, uint32_t id)
+{
+    if (l)
+        for (auto& item : l->itemsRead)
+            if (item.first == id) return item.second.c_str();
+    return nullptr;
+}
+
+#define LG(f) DR(f) Logger* l = L(dr, -1); if (!l) return f;
+#define EL(f) DR(f) Logger* l = L(dr, logger); if (!l || logger < 0) return f;
+EX int _FaultLogger_ReadFaultNumberAndLatestIndex(int c, int d) { DR(-1) return readNumber(L(dr, -1)); }
+EX int _FaultLogger_ReadFaultInterfaceItems(int c, int d) { DR(-1) return readItems(L(dr, -1)); }
+EX int _FaultLogger_ReadBasicFaultData(int c, int d, uint16_t latest, uint16_t offset, int16_t size) { DR(-1) return readData(L(dr, -1), latest, offset, size, false); }
+EX int _FaultLogger_ReadFullFaultData(int c, int d, uint16_t latest, uint16_t offset, int16_t size) { DR(-1) return readData(L(dr, -1), latest, offset, size, true); }
+EX uint32_t _FaultLogger_GetNumberOfFaultsInLogger(int c, int d) { LG(0) return l->number; }
+EX uint32_t _FaultLogger_GetLatestIndex(int c, int d) { LG(0) return l->latest; }
+EX uint32_t _FaultLogger_GetNumberOfFaultInterfaceItems(int c, int d) { LG(0) return (uint32_t)l->itemsRead.size(); }
+EX uint32_t _FaultLogger_GetNumberOfFaultDataItems(int c, int d) { LG(0) return l->dataItems; }
+EX const char* _FaultLogger_GetNameOfFaultId(int c, int d, uint32_t id) { DR(nullptr) return itemName(L(dr, -1), id); }
+EX int _GetNumberOfEventLoggers(int c, int d) { DR(0) return dr->loggers.empty() ? 0 : max(0, dr->loggers.rbegin()->first + 1); }
+EX int _EventLogger_ReadEventNumberAndLatestIndex(int c, int d, int logger) { EL(-1) return readNumber(l); }
+EX int _EventLogger_ReadEventInterfaceItems(int c, int d, int logger) { EL(-1) return readItems(l); }
+EX int _EventLogger_ReadBasicEventData(int c, int d, int logger, uint16_t latest, uint16_t offset, int16_t size) { EL(-1) return readData(l, latest, offset, size, false); }
+EX uint32_t _EventLogger_GetNumberOfEventsInLogger(int c, int d, int logger) { EL(0) return l->number; }
+EX uint32_t _EventLogger_GetLatestIndex(int c, int d, int logger) { EL(0) return l->latest; }
+EX uint32_t _EventLogger_GetNumberOfEventInterfaceItems(int c, int d, int logger) { EL(0) return (uint32_t)l->itemsRead.size(); }
+EX uint32_t _EventLogger_GetNumberOfEventDataItems(int c, int d, int logger) { EL(0) return l->dataItems; }
+
+// Safety management
+EX int _SafetyManagement_LogIn(int c, int d, uint8_t* password)
+{
+    DR(-1)
+    if (memcmp(password, dr->safetyPassword.data(), 8)) return 1;
+    dr->safety = true;
+    return 0;
+}
+EX int _SafetyManagement_ChangePassword(int c, int d, uint8_t* oldPassword, uint8_t* newPassword)
+{
+    DR(-1)
+    if (memcmp(oldPassword, dr->safetyPassword.data(), 8)) return 1;
+    dr->safetyPassword.assign(newPassword, newPassword + 8);
+    return 0;
+}
+EX int _SafetyManagement_ResetModule(int c, int d) { DR(-1) return dr->safety ? 0 : 1; }
+EX int _SafetyManagement_InvalidateConfiguration(int c, int d) { DR(-1) return dr->safety ? 0 : 1; }
+
+// Data logger; a signal of type 1 names a parameter by group * 256 + index.
+static bool signalsKnown(Drive* dr, const uint8_t* signals, int count, int size)
+{
+    for (int k = 0; k < count; k++)
+    {
+        uint16_t type;
+        uint32_t id;
+        memcpy(&type, signals + k * size, 2);
+        memcpy(&id, signals + k * size + 4, 4);
+        if (type == 1 && !lookup(dr, id >> 8, id & 255)) return false;
+    }
+    return true;
+}
+
+EX int _WriteDataLoggerConfiguration(int c, int d, uint16_t logger, uint16_t mode, uint32_t interval, uint16_t multiplier,
+                                     uint32_t postTriggerCount, uint16_t count, const uint8_t* signals)
+{
+    DR(-1)
+    if (count == 0) return dr->dataLoggers.erase(logger), 0;
+    if (!signalsKnown(dr, signals, count, 12)) return 1;
+    dr->dataLoggers.insert(logger);
+    return 0;
+}
+EX int _DataLoggerActiveFunctionConfig(int c, int d, uint16_t id, uint16_t function, uint32_t interval, uint16_t multiplier,
+                                       uint16_t signalType, uint32_t signalId, uint32_t dataFormat, uint16_t count, uint32_t* arguments)
+{
+    DR(-1)
+    dr->functions.insert(id);
+    return 0;
+}
+EX int _WriteDataLoggerTriggerConfiguration(int c, int d, uint16_t trigger, uint32_t timeLevel, uint16_t multiplier, uint32_t mode,
+                                            uint16_t signalCount, const uint8_t* signals, uint32_t loggerCount, uint16_t* loggers,
+                                            uint16_t functionCount, uint16_t* functions)
+{
+    DR(-1)
+    for (uint32_t k = 0; k < loggerCount; k++)
+        if (!dr->dataLoggers.count(loggers[k])) return 1;
+    for (uint16_t k = 0; k < functionCount; k++)
+        if (!dr->functions.count(functions[k])) return 1;
+    return signalsKnown(dr, signals, signalCount, 20) ? 0 : 1;
+}
+EX int _WriteDataLoggerCommand(int c, int d, uint16_t logger, uint32_t command) { DR(-1) return dr->dataLoggers.count(logger) ? 0 : 1; }
+
+// Partitions
+EX int _StartPartitionCreation(int c, int d, uint8_t slot, const char* name, uint32_t start, uint32_t size, uint16_t properties)
+{
+    DR(-1)
+    if (!name) return 1;
+    dr->pendingName = name;
+    dr->pending = true;
+    return 0;
+}
+EX int _CreatePartitionProperty(int c, int d, uint32_t value, uint16_t id) { DR(-1) return dr->pending ? 0 : 1; }
+EX int _CreatePartition(int c, int d)
+{
+    DR(-1)
+    if (!dr->pending) return 1;
+    dr->partitions.insert(dr->pendingName);
+    dr->pending = false;
+    return 0;
+}
+EX int _PartitionDelete(int c, int d, uint8_t type, const char* name) { DR(-1) return name && dr->partitions.erase(name) ? 0 : 1; }
+EX int _ErasePartition(int c, int d, const char* name) { DR(-1) return name && dr->partitions.count(name) ? 0 : 1; }
