@@ -15,6 +15,7 @@ using namespace std;
 
 typedef map<string, string> Rec;
 typedef map<uint32_t, string> Names;
+typedef map<string, string> Texts;
 typedef vector<pair<uint32_t, uint32_t>> Items;
 
 static string trim(const string& s)
@@ -113,6 +114,10 @@ struct Drive
     set<uint16_t> dataLoggers, functions;
     string pendingName;
     set<string> partitions;
+    vector<Rec> langs;
+    vector<uint32_t> langCache;
+    Texts texts, defaults;
+    bool defaultsRead = false;
 };
 
 struct Channel
@@ -123,6 +128,9 @@ struct Channel
 };
 
 static vector<Channel> chans;
+static string baseDir;
+static map<int, Texts> offline;
+static int nextMap = 1;
 
 // Rebuilds all state from the drive file; one record a line, "kind|key=value|...".
 static void load()
@@ -130,6 +138,8 @@ static void load()
     chans.clear();
     const char* file = getenv("PHLOEM_STUB_CONFIG");
     if (!file) return;
+    baseDir = file;
+    baseDir.erase(baseDir.find_last_of('/') + 1);
     ifstream in(file);
     string line;
     Drive* dr = nullptr;
@@ -184,6 +194,7 @@ static void load()
             dr->loggers[kind[0] == 'f' ? -1 : (int)num(r, "logger")].items.push_back({(uint32_t)num(r, "id"), r["name"]});
         else if (kind == "faultlog" || kind == "eventlog")
             dr->loggers[kind[0] == 'f' ? -1 : (int)num(r, "logger")].log.push_back((uint32_t)num(r, "code"));
+        else if (kind == "language") dr->langs.push_back(r);
         else if (kind == "active") dr->active.push_back(r);
         else if (kind == "info")
         {
@@ -685,3 +696,189 @@ EX int _CreatePartition(int c, int d)
 }
 EX int _PartitionDelete(int c, int d, uint8_t type, const char* name) { DR(-1) return name && dr->partitions.erase(name) ? 0 : 1; }
 EX int _ErasePartition(int c, int d, const char* name) { DR(-1) return name && dr->partitions.count(name) ? 0 : 1; }
+
+// Languages and texts: "Key id0 id1 ...=text" lines; one beginning "[G.I=V] " is taken only when taken(G, I, V).
+template <class F> static void parseTexts(istream& in, Texts& out, F taken)
+{
+    string line;
+    while (getline(in, line))
+    {
+        line = trim(line);
+        if (line.empty() || line[0] == '#') continue;
+        if (line[0] == '[')
+        {
+            size_t dot = line.find('.'), eq = line.find('='), close = line.find(']');
+            if (close == string::npos || dot > eq || eq > close) continue;
+            if (!taken(num(line.substr(1, dot - 1)), num(line.substr(dot + 1, eq - dot - 1)), num(line.substr(eq + 1, close - eq - 1)))) continue;
+            line = trim(line.substr(close + 1));
+        }
+        size_t e = line.find('=');
+        if (e == string::npos) continue;
+        stringstream ids(line.substr(0, e));
+        string key, word;
+        while (ids >> word) key += (key.empty() ? "" : " ") + word;
+        out[key] = line.substr(e + 1);
+    }
+}
+
+static bool parseDriveFile(Drive* dr, const string& file, Texts& out)
+{
+    ifstream in(baseDir + file);
+    if (!in) return false;
+    parseTexts(in, out, [dr](long long g, long long i, long long v) { Param* p = lookup(dr, g, i); return p && p->value == (uint32_t)v; });
+    return true;
+}
+
+static Rec* language(Drive* dr, uint32_t code)
+{
+    for (Rec& lang : dr->langs)
+        if (num(lang, "code") == code) return &lang;
+    return nullptr;
+}
+
+EX int _ReadSupportedLanguages(int c, int d)
+{
+    DR(-1)
+    dr->langCache.clear();
+    for (Rec& lang : dr->langs) dr->langCache.push_back((uint32_t)num(lang, "code"));
+    return 0;
+}
+EX int _GetNumberOfSupportedLanguages(int c, int d) { DR(0) return (int)dr->langCache.size(); }
+EX uint32_t _GetSupportedLanguage(int c, int d, int i) { DR(0) return i >= 0 && i < (int)dr->langCache.size() ? dr->langCache[i] : 0; }
+EX int _ChangeLanguage(int c, int d, uint32_t code) { DR(-1) return language(dr, code) ? 0 : 1; }
+EX int _UploadAndParseLanguageFiles(int c, int d, uint32_t code)
+{
+    DR(-1)
+    Rec* lang = language(dr, code);
+    Texts texts;
+    if (!lang || !parseDriveFile(dr, (*lang)["file"], texts)) return 1;
+    dr->texts = texts;
+    return 0;
+}
+
+static string serialize(const Texts& texts)
+{
+    string out;
+    for (auto& t : texts) out += t.first + "=" + t.second + "\n";
+    return out;
+}
+
+EX int _GetLanguageParsingInfoLength(int c, int d) { DR(0) return (int)serialize(dr->texts).size(); }
+EX int _GetLanguageParsingInfo(int c, int d, char* buffer)
+{
+    DR(-1)
+    string info = serialize(dr->texts);
+    memcpy(buffer, info.data(), info.size());
+    return 0;
+}
+EX int _SetLanguageParsingInfo(int c, int d, const char* buffer, int length)
+{
+    DR(-1)
+    stringstream in(length > 0 ? string(buffer, length) : string());
+    dr->texts.clear();
+    parseTexts(in, dr->texts, [](long long, long long, long long) { return false; });
+    return 0;
+}
+
+EX int _ReadAndParseOfflineLanguageFiles(char** names, int n, int* groups, int* indexes, uint32_t* values, int m)
+{
+    Texts texts;
+    auto taken = [&](long long g, long long i, long long v) {
+        for (int k = 0; k < m; k++)
+            if (groups[k] == g && indexes[k] == i && values[k] == (uint32_t)v) return true;
+        return false;
+    };
+    for (int k = 0; k < n; k++)
+    {
+        ifstream in(names[k] ? names[k] : "");
+        if (!names[k] || !in) return -2;
+        parseTexts(in, texts, taken);
+    }
+    offline[nextMap] = texts;
+    return nextMap++;
+}
+EX void _DestroyOfflineTexts(int id) { offline.erase(id); }
+EX void _DestroyAllOfflineTexts() { offline.clear(); }
+
+static const char* text(Texts* texts, const char* name, initializer_list<unsigned long long> ids)
+{
+    if (!texts) return nullptr;
+    string key = name;
+    for (unsigned long long id : ids) key += " " + to_string(id);
+    auto it = texts->find(key);
+    return it == texts->end() ? nullptr : it->second.c_str();
+}
+
+static Texts* driveTexts(int c, int d)
+{
+    Drive* dr = D(c, d);
+    return dr ? &dr->texts : nullptr;
+}
+
+static Texts* mapTexts(int id)
+{
+    auto it = offline.find(id);
+    return it == offline.end() ? nullptr : &it->second;
+}
+
+// The drive's first listed language file, read once.
+static Texts* defaultTexts(int c, int d)
+{
+    DR(nullptr)
+    if (!dr->defaultsRead && !dr->langs.empty()) parseDriveFile(dr, dr->langs[0]["file"], dr->defaults);
+    dr->defaultsRead = true;
+    return &dr->defaults;
+}
+
+EX const char* _GetDefaultTextItem(int c, int d, uint64_t a) { return text(defaultTexts(c, d), "TextItem", {a}); }
+EX const char* _GetDefaultTextItem32(int c, int d, uint32_t a) { return text(defaultTexts(c, d), "TextItem32", {a}); }
+EX const char* _GetDefaultTextItem64(int c, int d, uint64_t a) { return text(defaultTexts(c, d), "TextItem64", {a}); }
+
+// Each text lookup in both forms: by channel and drive, and by offline map id.
+#define TEXT(N, P, ...)                                                                                         \
+    EX const char* _Get##N(int c, int d P) { return text(driveTexts(c, d), #N, {__VA_ARGS__}); }                \
+    EX const char* _Get##N##Offline(int m P) { return text(mapTexts(m), #N, {__VA_ARGS__}); }
+#define L1 , uint64_t a
+#define U1 , uint32_t a
+#define U2 U1, uint32_t b
+#define U3 U2, uint32_t e
+TEXT(TextItem, L1, a)
+TEXT(TextItem32, U1, a)
+TEXT(TextItem64, L1, a)
+TEXT(ParameterGroupName, U1, a)
+TEXT(UnitName, U1, a)
+TEXT(TextFile, U1, a)
+TEXT(ParameterName, U2, a, b)
+TEXT(ParameterHidingLevelName, U2, a, b)
+TEXT(ParameterInfoHeader, U2, a, b)
+TEXT(IOGroupName, U2, a, b)
+TEXT(AssistantFileNameText, U2, a, b)
+TEXT(AssistantChoicedialogPrompt, U2, a, b)
+TEXT(AssistantMessage, U2, a, b)
+TEXT(AssistantMessageHeader, U2, a, b)
+TEXT(AssistantChoicedialogChoice, U2, a, b)
+TEXT(AssistantCode, U2, a, b)
+TEXT(AssistantIcon, U2, a, b)
+TEXT(AssistantAnimation, U2, a, b)
+TEXT(FaultText, U2, a, b)
+TEXT(AlarmText, U2, a, b)
+TEXT(NoticeText, U2, a, b)
+TEXT(FaultDataName, U2, a, b)
+TEXT(ShortFaultName, U2, a, b)
+TEXT(Icon, U2, a, b)
+TEXT(Animation, U2, a, b)
+TEXT(PanelLabel, U2, a, b)
+TEXT(PanelGUIcode, U2, a, b)
+TEXT(PanelGUIcodeLayout, U2, a, b)
+TEXT(GeneralPurposeText, U2, a, b)
+TEXT(MessageText, U2, a, b)
+TEXT(RestoreActivityDetailName, U2, a, b)
+TEXT(ParameterValueName, U3, a, b, e)
+TEXT(BitPointerValueName, U3, a, b, e)
+TEXT(ParameterBitName, U3, a, b, e)
+TEXT(ParameterBitValueName, U3, a, b, e)
+TEXT(IOChannelName, U3, a, b, e)
+TEXT(ParameterLogicalGrpName, U3, a, b, e)
+TEXT(ParamerEditHint, U3, a, b, e)
+TEXT(FaultHandlerID, U3, a, b, e)
+TEXT(RestoreActivityOutcomeName, U3, a, b, e)
