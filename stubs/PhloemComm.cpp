@@ -564,7 +564,6 @@ static Logger* L(Drive* dr, int logger)
 
 static int readNumber(Logger* l)
 {
-    if (!l) return -1;
     l->number = (uint32_t)l->log.size();
     l->latest = l->number - 1;
     return 0;
@@ -572,7 +571,6 @@ static int readNumber(Logger* l)
 
 static int readItems(Logger* l)
 {
-    if (!l) return -1;
     l->itemsRead = l->items;
     return 0;
 }
@@ -580,7 +578,6 @@ static int readItems(Logger* l)
 // Reads the records from latest - offset back, at most size of them, with one or every item each.
 static int readData(Logger* l, uint16_t latest, uint16_t offset, int16_t size, bool full)
 {
-    if (!l) return -1;
     if ((int)latest > (int)l->log.size() - 1 || size < 0) return 1;
     int records = min<int>(size, max(0, latest - offset + 1));
     l->dataItems = (uint32_t)(records * (full ? l->items.size() : 1));
@@ -589,23 +586,22 @@ static int readData(Logger* l, uint16_t latest, uint16_t offset, int16_t size, b
 
 static const char* itemName(Logger* l, uint32_t id)
 {
-    if (l)
-        for (auto& item : l->itemsRead)
+    for (auto& item : l->itemsRead)
             if (item.first == id) return item.second.c_str();
     return nullptr;
 }
 
 #define LG(f) DR(f) Logger* l = L(dr, -1); if (!l) return f;
 #define EL(f) DR(f) Logger* l = L(dr, logger); if (!l || logger < 0) return f;
-EX int _FaultLogger_ReadFaultNumberAndLatestIndex(int c, int d) { DR(-1) return readNumber(L(dr, -1)); }
-EX int _FaultLogger_ReadFaultInterfaceItems(int c, int d) { DR(-1) return readItems(L(dr, -1)); }
-EX int _FaultLogger_ReadBasicFaultData(int c, int d, uint16_t latest, uint16_t offset, int16_t size) { DR(-1) return readData(L(dr, -1), latest, offset, size, false); }
-EX int _FaultLogger_ReadFullFaultData(int c, int d, uint16_t latest, uint16_t offset, int16_t size) { DR(-1) return readData(L(dr, -1), latest, offset, size, true); }
+EX int _FaultLogger_ReadFaultNumberAndLatestIndex(int c, int d) { LG(-1) return readNumber(l); }
+EX int _FaultLogger_ReadFaultInterfaceItems(int c, int d) { LG(-1) return readItems(l); }
+EX int _FaultLogger_ReadBasicFaultData(int c, int d, uint16_t latest, uint16_t offset, int16_t size) { LG(-1) return readData(l, latest, offset, size, false); }
+EX int _FaultLogger_ReadFullFaultData(int c, int d, uint16_t latest, uint16_t offset, int16_t size) { LG(-1) return readData(l, latest, offset, size, true); }
 EX uint32_t _FaultLogger_GetNumberOfFaultsInLogger(int c, int d) { LG(0) return l->number; }
 EX uint32_t _FaultLogger_GetLatestIndex(int c, int d) { LG(0) return l->latest; }
 EX uint32_t _FaultLogger_GetNumberOfFaultInterfaceItems(int c, int d) { LG(0) return (uint32_t)l->itemsRead.size(); }
 EX uint32_t _FaultLogger_GetNumberOfFaultDataItems(int c, int d) { LG(0) return l->dataItems; }
-EX const char* _FaultLogger_GetNameOfFaultId(int c, int d, uint32_t id) { DR(nullptr) return itemName(L(dr, -1), id); }
+EX const char* _FaultLogger_GetNameOfFaultId(int c, int d, uint32_t id) { LG(nullptr) return itemName(l, id); }
 EX int _GetNumberOfEventLoggers(int c, int d) { DR(0) return dr->loggers.empty() ? 0 : max(0, dr->loggers.rbegin()->first + 1); }
 EX int _EventLogger_ReadEventNumberAndLatestIndex(int c, int d, int logger) { EL(-1) return readNumber(l); }
 EX int _EventLogger_ReadEventInterfaceItems(int c, int d, int logger) { EL(-1) return readItems(l); }
