@@ -22,6 +22,7 @@ namespace PhloemCommWrapper
         private unsafe void ReleaseNativeResources()
         {
             Module1.nd((void*)this.m_pInfo);
+            this.m_pInfo = null;
             Module1._DestroyChannels();
         }
 
@@ -611,6 +612,10 @@ namespace PhloemCommWrapper
                 pValues[index] = (uint)parameterList[index].Value;
             }
             int result = Module1._ReadAndParseOfflineLanguageFiles(pFileNames, fileCount, pGroups, pIndexes, pValues, parameterList.Count);
+            for (int index = 0; index < fileCount; index++)
+            {
+                Module1.nd((void*)pFileNames[index]);
+            }
             Module1.nd((void*)pFileNames);
             Module1.nd((void*)pGroups);
             Module1.nd((void*)pIndexes);
@@ -1530,7 +1535,10 @@ namespace PhloemCommWrapper
         /// </summary>
         public unsafe int PartitionDelete(int iChannel, int iDrive, byte partitionType, string partitionName)
         {
-            return Module1._PartitionDelete(iChannel, iDrive, partitionType, this.UnicodeToUTF8(partitionName));
+            sbyte* pPartitionName = this.UnicodeToUTF8(partitionName);
+            int result = Module1._PartitionDelete(iChannel, iDrive, partitionType, pPartitionName);
+            Module1.nd((void*)pPartitionName);
+            return result;
         }
 
         /// <summary>
@@ -1539,7 +1547,10 @@ namespace PhloemCommWrapper
         /// </summary>
         public unsafe int StartPartitionCreation(int iChannel, int iDrive, byte slot, string partitionName, uint partitionStart, uint partitionSize, ushort partitionProperties)
         {
-            return Module1._StartPartitionCreation(iChannel, iDrive, slot, this.UnicodeToUTF8(partitionName), partitionStart, partitionSize, partitionProperties);
+            sbyte* pPartitionName = this.UnicodeToUTF8(partitionName);
+            int result = Module1._StartPartitionCreation(iChannel, iDrive, slot, pPartitionName, partitionStart, partitionSize, partitionProperties);
+            Module1.nd((void*)pPartitionName);
+            return result;
         }
 
         public int CreatePartitionProperty(int iChannel, int iDrive, uint propertyValue, ushort propertyID)
@@ -1557,7 +1568,10 @@ namespace PhloemCommWrapper
         /// </summary>
         public unsafe int ErasePartition(int iChannel, int iDrive, string partitionName)
         {
-            return Module1._ErasePartition(iChannel, iDrive, this.UnicodeToUTF8(partitionName));
+            sbyte* pPartitionName = this.UnicodeToUTF8(partitionName);
+            int result = Module1._ErasePartition(iChannel, iDrive, pPartitionName);
+            Module1.nd((void*)pPartitionName);
+            return result;
         }
 
         /// <summary>
@@ -1573,6 +1587,7 @@ namespace PhloemCommWrapper
             if (disposing)
             {
                 Module1.nd((void*)this.m_pInfo);
+                this.m_pInfo = null;
                 Module1._DestroyChannels();
                 return;
             }
@@ -1593,8 +1608,8 @@ namespace PhloemCommWrapper
         }
 
         /// <summary>
-        /// Block passed to every GetDeviceInfo call; set once in the constructor and released only
-        /// in Dispose(true) or ReleaseNativeResources.
+        /// Block passed to every GetDeviceInfo call; set in the constructor, and released and set
+        /// to null only in Dispose(true) or ReleaseNativeResources.
         /// </summary>
         private unsafe DEVICE_INFO_STRUCT* m_pInfo;
     }

@@ -20,8 +20,9 @@ namespace PhloemCommWrapper.Tests
             Assert.Equal(0, W.GetNumberOfChannels());
             Assert.Equal(0, W.Refresh());
             Assert.Equal(2, W.GetNumberOfChannels());
-            using (new PhloemWrapper())
+            using (PhloemWrapper disposedTwice = new PhloemWrapper())
             {
+                disposedTwice.Dispose();
             }
             Assert.Equal(0, W.GetNumberOfChannels());
         }
