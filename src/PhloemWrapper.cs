@@ -882,7 +882,7 @@ namespace PhloemCommWrapper
 
         /// <summary>
         /// Fills days with the whole days since 1 January 1980 and ticks with the milliseconds
-        /// since midnight; source is left as it is.
+        /// since midnight; the date and time fields are left as they are.
         /// </summary>
         private void ConvertDateToTicks(DRIVE_TIME_STRUCT driveTime)
         {
