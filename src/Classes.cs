@@ -23,20 +23,19 @@ namespace PhloemCommWrapper
         /// Allocates fresh time objects before copying, so the copy and the source never share a
         /// time instance.
         /// </summary>
-        public EventLoggerDataItem(EventLoggerDataItem faultLoggerDataItem)
+        public EventLoggerDataItem(EventLoggerDataItem eventLoggerDataItem)
         {
             on_time_start = new onTimeStartEvent();
             time_start = new timeStartEvent();
             time_end = new timeEndEvent();
-            event_status = faultLoggerDataItem.event_status;
-            event_type = faultLoggerDataItem.event_type;
-            base_code = faultLoggerDataItem.base_code;
-            fbus_code = faultLoggerDataItem.fbus_code;
-            aux_code = faultLoggerDataItem.aux_code;
-            on_time_start.op_Assign(faultLoggerDataItem.on_time_start);
-            time_start.op_Assign(faultLoggerDataItem.time_start);
-            time_end.op_Assign(faultLoggerDataItem.time_end);
-
+            event_status = eventLoggerDataItem.event_status;
+            event_type = eventLoggerDataItem.event_type;
+            base_code = eventLoggerDataItem.base_code;
+            fbus_code = eventLoggerDataItem.fbus_code;
+            aux_code = eventLoggerDataItem.aux_code;
+            on_time_start.op_Assign(eventLoggerDataItem.on_time_start);
+            time_start.op_Assign(eventLoggerDataItem.time_start);
+            time_end.op_Assign(eventLoggerDataItem.time_end);
         }
 
         public EventLoggerDataItem()
@@ -49,9 +48,6 @@ namespace PhloemCommWrapper
             base_code = 0;
             fbus_code = 0;
             aux_code = 0U;
-            on_time_start.op_Assign(new onTimeStartEvent());
-            time_start.op_Assign(new timeStartEvent());
-            time_end.op_Assign(new timeEndEvent());
         }
 
         public uint EventType
@@ -98,14 +94,12 @@ namespace PhloemCommWrapper
 
         public timeStartEvent TimeStart
         {
-
             get { return time_start; }
             set { time_start.op_Assign(value); }
         }
 
         public timeEndEvent TimeEnd
         {
-
             get { return time_end; }
             set { time_end.op_Assign(value); }
         }
@@ -212,15 +206,12 @@ namespace PhloemCommWrapper
             var i = 0U;
             if (m_dataLen > 3U)
             {
-                var c = 3;
-                var data = m_data;
-                do
+                for (var c = 3; c >= 0; --c)
                 {
                     // Walks from byte 3 down to byte 0, shifting the running value left one byte
                     // each step.
-                    i = data[c] + i * 256U;
-                    --c;
-                } while (c >= 0);
+                    i = m_data[c] + i * 256U;
+                }
             }
             return i;
         }
@@ -231,35 +222,28 @@ namespace PhloemCommWrapper
         /// </summary>
         public unsafe string GetDataAsString()
         {
-            string ac = null;
             switch (m_type)
             {
                 case 34:
                 case 35:
                 case 36:
-                    var dataLen = m_dataLen;
-                    if (dataLen < 1U) return "";
+                    if (m_dataLen < 1U) return "";
                     // The bytes are copied into unmanaged memory because the string(sbyte*, int,
                     // int) constructor needs a pointer; it decodes with the system ANSI code page.
-                    var dataBuffer = (sbyte*)Marshal.AllocHGlobal((int)dataLen);
-                    uint i = 0;
-                    if (0U < m_dataLen)
+                    var dataBuffer = (sbyte*)Marshal.AllocHGlobal((int)m_dataLen);
+                    for (var i = 0; i < m_dataLen; ++i)
                     {
-                        do
-                        {
-                            *(dataBuffer + (int)i) = (sbyte)m_data[(int)i];
-                            ++i;
-                        } while (i < m_dataLen);
+                        dataBuffer[i] = (sbyte)m_data[i];
                     }
                     // The length is passed explicitly, so embedded zero bytes stay in the string
                     // instead of ending it.
-                    ac = new string(dataBuffer, 0, (int)m_dataLen);
+                    var text = new string(dataBuffer, 0, (int)m_dataLen);
                     // Freed only after the string is built; the constructor has already copied the
                     // bytes.
                     Marshal.FreeHGlobal((IntPtr)dataBuffer);
-                    return ac;
+                    return text;
             }
-            return ac;
+            return null;
         }
 
         protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
@@ -291,27 +275,20 @@ namespace PhloemCommWrapper
 
         public void SetBitStatus(int bit, [MarshalAs(UnmanagedType.U1)] bool status)
         {
-            const bool flag = true;
             // The unsigned cast also rejects negative bit numbers in the same check.
             if ((uint)bit > 31U) return;
-            var int32 = 1 << bit;
+            var mask = 1U << bit;
             // Clears the bit first so that a false status leaves it cleared; it is set again only
             // for true.
-            var num = (int)m_word32 & ~int32;
-            m_word32 = (uint)num;
-            if (status == flag) m_word32 = (uint)(num | int32);
+            m_word32 &= ~mask;
+            if (status) m_word32 |= mask;
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
         public bool GetBitStatus(int bit)
         {
             if ((uint)bit > 31U) return false;
-            int num;
-            if (((int)m_word32 & 1 << bit) == 0)
-                num = 0;
-            else
-                num = 1;
-            return num != 0;
+            return (m_word32 & 1U << bit) != 0;
         }
 
         public uint Word
@@ -461,26 +438,17 @@ namespace PhloemCommWrapper
         {
             set
             {
-                var num2 = (byte)((byte)value & 1U);
-                SetBitStatus(1, num2 != 0);
-                var num3 = (byte)(value >> 1 & 1);
-                SetBitStatus(2, num3 != 0);
-                var num4 = (byte)(value >> 2 & 1);
-                SetBitStatus(3, num4 != 0);
+                SetBitStatus(1, (value & 1) != 0);
+                SetBitStatus(2, (value >> 1 & 1) != 0);
+                SetBitStatus(3, (value >> 2 & 1) != 0);
             }
             get
             {
-                const bool flag = true;
-                var num = 0;
-                int num3;
-                if (GetBitStatus(1) != flag)
-                    num3 = num;
-                else
-                    num3 = 1;
-                num = num3;
-                if (GetBitStatus(2) == flag) num |= 2;
-                if (GetBitStatus(3) == flag) num |= 4;
-                return num;
+                var stopMode = 0;
+                if (GetBitStatus(1)) stopMode |= 1;
+                if (GetBitStatus(2)) stopMode |= 2;
+                if (GetBitStatus(3)) stopMode |= 4;
+                return stopMode;
             }
         }
 
@@ -663,41 +631,15 @@ namespace PhloemCommWrapper
             this.crc = crc;
             this.virtualFolder = virtualFolder;
             this.virtualFile = virtualFile;
-            var dateArray = new byte[10];
-            this.date = dateArray;
-            var timeArray = new byte[10];
-            this.time = timeArray;
-            var sizeArray = new byte[8];
-            this.size = sizeArray;
-            var num1 = 0;
-            if (num1 < dateArray.Length)
-                while ((uint)num1 < 4U)
-                {
-                    dateArray[num1] = *(date + num1);
-
-                    num1 = num1 + 1;
-                    if (num1 >= dateArray.Length) break;
-                }
-
-            var num2 = 0;
-            if (num2 < timeArray.Length)
-                while ((uint)num2 < 4U)
-                {
-                    timeArray[num2] = *(time + num2);
-
-                    num2 = num2 + 1;
-                    if (num2 >= timeArray.Length) break;
-                }
-
-            var num3 = 0;
-            if (num3 < sizeArray.Length)
-                while ((uint)num3 < 4U)
-                {
-                    sizeArray[num3] = *(size + num3);
-
-                    num3 = num3 + 1;
-                    if (num3 >= sizeArray.Length) break;
-                }
+            this.date = new byte[10];
+            this.time = new byte[10];
+            this.size = new byte[8];
+            for (var i = 0; i < 4; i++)
+            {
+                this.date[i] = date[i];
+                this.time[i] = time[i];
+                this.size[i] = size[i];
+            }
         }
     }
     
