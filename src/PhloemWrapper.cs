@@ -21,7 +21,7 @@ namespace PhloemCommWrapper
         /// </summary>
         private unsafe void ReleaseNativeResources()
         {
-            Module1.nd((void*)this.m_pInfo);
+            Module1.nd(this.m_pInfo);
             this.m_pInfo = null;
             Module1._DestroyChannels();
         }
@@ -221,7 +221,7 @@ namespace PhloemCommWrapper
             int result = Module1._ReadDeviceInfo(iChannel, iDrive, numberOfIds, pIds);
             // The id buffer is handed to nd only after the native call returns, since the call
             // reads from it.
-            Module1.nd((void*)pIds);
+            Module1.nd(pIds);
             return result;
         }
 
@@ -251,14 +251,7 @@ namespace PhloemCommWrapper
             byte* pRaw = (byte*)this.m_pInfo;
             pDeviceInfo.InterfaceVersion = *(ushort*)(pRaw + 4);
             pDeviceInfo.InfoEnumNumber = *(ushort*)(pRaw + 6);
-            if (pRaw[8] > 0)
-            {
-                pDeviceInfo.InformationAvailable = true;
-            }
-            else
-            {
-                pDeviceInfo.InformationAvailable = false;
-            }
+            pDeviceInfo.InformationAvailable = pRaw[8] > 0;
             byte type = pRaw[9];
             uint dataLen = *(uint*)(pRaw + 12);
             // The payload starts at offset 16 of the 200-byte block from nc(200), so at most 184
@@ -317,22 +310,20 @@ namespace PhloemCommWrapper
                 }
             }
             int result = Module1._WriteDeviceInfo(iChannel, iDrive, infoEnumNumber, sData.Length, pData);
-            Module1.nd((void*)pData);
+            Module1.nd(pData);
             return result;
         }
 
         public unsafe int WriteDeviceInfo(int iChannel, int iDrive, ushort infoEnumNumber, byte[] data)
         {
-            // For an ordinary zero-based array, the upper bound plus one is the element count, and
-            // an empty array gives 0.
-            int length = data.GetUpperBound(0) + 1;
+            int length = data.Length;
             byte* pData = (byte*)Module1.ne((uint)length);
             for (int index = 0; index < length; index++)
             {
                 pData[index] = data[index];
             }
             int result = Module1._WriteDeviceInfo(iChannel, iDrive, infoEnumNumber, length, pData);
-            Module1.nd((void*)pData);
+            Module1.nd(pData);
             return result;
         }
 
@@ -358,8 +349,8 @@ namespace PhloemCommWrapper
             sbyte* pUserName = this.UnicodeToUTF8(userName);
             sbyte* pPassword = this.UnicodeToUTF8(password);
             int result = Module1._Login(iChannel, iDrive, pUserName, pPassword);
-            Module1.nd((void*)pUserName);
-            Module1.nd((void*)pPassword);
+            Module1.nd(pUserName);
+            Module1.nd(pPassword);
             return result;
         }
 
@@ -552,8 +543,8 @@ namespace PhloemCommWrapper
                 pGroupIndex[index] = pGroupIndexes[index];
                 pValue[index] = pValues[index];
             }
-            Module1.nd((void*)pValues);
-            Module1.nd((void*)pGroupIndexes);
+            Module1.nd(pValues);
+            Module1.nd(pGroupIndexes);
             return result;
         }
 
@@ -608,18 +599,17 @@ namespace PhloemCommWrapper
             {
                 pGroups[index] = parameterList[index].Group;
                 pIndexes[index] = parameterList[index].Index;
-                // The cast to uint keeps the bit pattern, so -1 is sent as 4294967295.
-                pValues[index] = (uint)parameterList[index].Value;
+                pValues[index] = parameterList[index].Value;
             }
             int result = Module1._ReadAndParseOfflineLanguageFiles(pFileNames, fileCount, pGroups, pIndexes, pValues, parameterList.Count);
             for (int index = 0; index < fileCount; index++)
             {
-                Module1.nd((void*)pFileNames[index]);
+                Module1.nd(pFileNames[index]);
             }
-            Module1.nd((void*)pFileNames);
-            Module1.nd((void*)pGroups);
-            Module1.nd((void*)pIndexes);
-            Module1.nd((void*)pValues);
+            Module1.nd(pFileNames);
+            Module1.nd(pGroups);
+            Module1.nd(pIndexes);
+            Module1.nd(pValues);
             return result;
         }
 
@@ -645,7 +635,7 @@ namespace PhloemCommWrapper
                 pPassword[index] = password[index];
             }
             int result = Module1._SafetyManagement_LogIn(iChannel, iDrive, pPassword);
-            Module1.nd((void*)pPassword);
+            Module1.nd(pPassword);
             return result;
         }
 
@@ -663,8 +653,8 @@ namespace PhloemCommWrapper
                 pNewPassword[index] = newPassword[index];
             }
             int result = Module1._SafetyManagement_ChangePassword(iChannel, iDrive, pOldPassword, pNewPassword);
-            Module1.nd((void*)pOldPassword);
-            Module1.nd((void*)pNewPassword);
+            Module1.nd(pOldPassword);
+            Module1.nd(pNewPassword);
             return result;
         }
 
@@ -1365,7 +1355,7 @@ namespace PhloemCommWrapper
                         buffer[index] = pBuffer[index];
                     }
                 }
-                Module1.nd((void*)pBuffer);
+                Module1.nd(pBuffer);
             }
             return result;
         }
@@ -1386,7 +1376,7 @@ namespace PhloemCommWrapper
                 }
             }
             int result = Module1._SetLanguageParsingInfo(iChannel, iDrive, pBuffer, length);
-            Module1.nd((void*)pBuffer);
+            Module1.nd(pBuffer);
             return result;
         }
 
@@ -1432,7 +1422,7 @@ namespace PhloemCommWrapper
             // The signal count is narrowed to ushort for the call; an empty table sends a null
             // pointer with count 0.
             int result = Module1._WriteDataLoggerConfiguration(iChannel, iDrive, loggerID, mode, interval, multiplier, postTriggerCount, (ushort)signalCount, pSignals);
-            Module1.nd((void*)pSignals);
+            Module1.nd(pSignals);
             return result;
         }
 
@@ -1483,9 +1473,9 @@ namespace PhloemCommWrapper
             // The signal and active function counts are narrowed to ushort, but the logger id
             // count is passed as uint.
             int result = Module1._WriteDataLoggerTriggerConfiguration(iChannel, iDrive, triggerID, timeLevel, multiplier, mode, (ushort)signal.Length, pSignals, (uint)loggerId.Length, pLoggerIds, (ushort)activeFunctionId.Length, pActiveFunctionIds);
-            Module1.nd((void*)pSignals);
-            Module1.nd((void*)pLoggerIds);
-            Module1.nd((void*)pActiveFunctionIds);
+            Module1.nd(pSignals);
+            Module1.nd(pLoggerIds);
+            Module1.nd(pActiveFunctionIds);
             return result;
         }
 
@@ -1511,7 +1501,7 @@ namespace PhloemCommWrapper
                 }
             }
             int result = Module1._DataLoggerActiveFunctionConfig(iChannel, iDrive, functionID, function, interval, multiplier, signalType, signalID, dataFormat, argumentCount, pArguments);
-            Module1.nd((void*)pArguments);
+            Module1.nd(pArguments);
             return result;
         }
 
@@ -1537,7 +1527,7 @@ namespace PhloemCommWrapper
         {
             sbyte* pPartitionName = this.UnicodeToUTF8(partitionName);
             int result = Module1._PartitionDelete(iChannel, iDrive, partitionType, pPartitionName);
-            Module1.nd((void*)pPartitionName);
+            Module1.nd(pPartitionName);
             return result;
         }
 
@@ -1549,7 +1539,7 @@ namespace PhloemCommWrapper
         {
             sbyte* pPartitionName = this.UnicodeToUTF8(partitionName);
             int result = Module1._StartPartitionCreation(iChannel, iDrive, slot, pPartitionName, partitionStart, partitionSize, partitionProperties);
-            Module1.nd((void*)pPartitionName);
+            Module1.nd(pPartitionName);
             return result;
         }
 
@@ -1570,7 +1560,7 @@ namespace PhloemCommWrapper
         {
             sbyte* pPartitionName = this.UnicodeToUTF8(partitionName);
             int result = Module1._ErasePartition(iChannel, iDrive, pPartitionName);
-            Module1.nd((void*)pPartitionName);
+            Module1.nd(pPartitionName);
             return result;
         }
 
@@ -1581,14 +1571,11 @@ namespace PhloemCommWrapper
         [HandleProcessCorruptedStateExceptions]
         protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
-            // With disposing true, both the device info block and the channels are released, the
-            // same steps as ReleaseNativeResources. With disposing false, only the channels are
-            // destroyed.
+            // With disposing true, ReleaseNativeResources releases both the device info block and
+            // the channels. With disposing false, only the channels are destroyed.
             if (disposing)
             {
-                Module1.nd((void*)this.m_pInfo);
-                this.m_pInfo = null;
-                Module1._DestroyChannels();
+                this.ReleaseNativeResources();
                 return;
             }
             this.FinalizeNativeResources();
@@ -1609,7 +1596,7 @@ namespace PhloemCommWrapper
 
         /// <summary>
         /// Block passed to every GetDeviceInfo call; set in the constructor, and released and set
-        /// to null only in Dispose(true) or ReleaseNativeResources.
+        /// to null only in ReleaseNativeResources, which Dispose(true) calls.
         /// </summary>
         private unsafe DEVICE_INFO_STRUCT* m_pInfo;
     }
