@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.ExceptionServices;
 using System.Text;
 using System.Runtime.InteropServices;
 
@@ -1564,11 +1563,6 @@ namespace PhloemCommWrapper
             return result;
         }
 
-        /// <summary>
-        /// The attribute lets corrupted-state exceptions raised during native cleanup reach this
-        /// method instead of bypassing it.
-        /// </summary>
-        [HandleProcessCorruptedStateExceptions]
         protected virtual unsafe void Dispose([MarshalAs(UnmanagedType.U1)] bool disposing)
         {
             // With disposing true, ReleaseNativeResources releases both the device info block and
